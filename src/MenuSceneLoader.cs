@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MenuSceneLoader : MonoBehaviour
+{
+    public GameObject menuUI;
+
+    GameObject m_Go;
+
+    void Awake()
+    {
+        if (m_Go == null)
+            m_Go = Instantiate(menuUI);
+    }
+}

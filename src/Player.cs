@@ -1,0 +1,19 @@
+/*
+ * Component whose Start and Update are empty, so it does nothing.
+ */
+using UnityEngine;
+
+public class Player : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
