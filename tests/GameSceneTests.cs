@@ -284,10 +284,7 @@ public class GameSceneTests : GameTest
         Press("Escape");
         Assert.False(Menu.menuUI.activeSelf);
 
-        bool quit = false;
-        Application.quitting += () => quit = true;
-        Menu.QuitGame();
-        Assert.True(quit);
+        Assert.True(Quits(Menu.QuitGame));
         Menu.LoadMenu();
         Engine.Step();
         Assert.Equal("SecondMenu", SceneManager.GetActiveScene().name);

@@ -52,6 +52,16 @@ public abstract class GameTest
         return item;
     }
 
+    protected static bool Quits(System.Action action)
+    {
+        bool quit = false;
+        System.Action quitting = () => quit = true;
+        Application.quitting += quitting;
+        action();
+        Application.quitting -= quitting;
+        return quit;
+    }
+
     protected static string Output(System.Action action)
     {
         var console = System.Console.Out;
