@@ -79,14 +79,16 @@ public static class Program
                 + $" resolutions={string.Join(",", settings.resolutiondropdown.options.Select(o => o.text))} selected={settings.resolutiondropdown.value}";
         }
         var stats = player.GetComponent<Stats>();
+        var near = GameObject.FindGameObjectsWithTag("Capybara").Concat(GameObject.FindGameObjectsWithTag("Phacco"))
+            .OrderBy(g => Vector3.Distance(g.transform.position, player.transform.position)).FirstOrDefault();
         var panels = Enumerable.Range(0, menu.transform.childCount).Select(menu.transform.GetChild).Where(t => t.gameObject.activeSelf).Select(t => t.name);
         return status + string.Format(CultureInfo.InvariantCulture,
-            " pos={0} hunger={1:F1} health={2:F0} items=[{3}] kills={4} night={5} capybaras={6} phacos={7} ui=[{8}]",
+            " pos={0} hunger={1:F1} health={2:F0} items=[{3}] kills={4} night={5} capybaras={6} phacos={7} nearest={9}{10} ui=[{8}]",
             player.transform.position, stats.hunger, stats.health,
             string.Join(",", player.slots.Where(s => s != null).Select(s => s.item.name)),
             UnityEngine.Object.FindObjectOfType<CustomNetworkManager>().killed,
             UnityEngine.Object.FindObjectOfType<NightDayCycle>().isNight,
             GameObject.FindGameObjectsWithTag("Capybara").Length, GameObject.FindGameObjectsWithTag("Phacco").Length,
-            string.Join(",", panels));
+            string.Join(",", panels), near?.tag, near?.transform.position);
     }
 }
