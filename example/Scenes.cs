@@ -122,6 +122,7 @@ public static class Scenes
         support.epeee = Child("Sword", cam);
         support.chibreObj = Child("Sword In Hand", cam, false);
         support.cam = look;
+        support.playerCam = cam;
         support.hitTree = new AudioClip { name = "Hit Tree" };
 
         var network = player.AddComponent<PlayerNetwork>();
