@@ -174,7 +174,12 @@ public class MenuAndComponentTests : GameTest
         loader.SceneLoad("End");
         Engine.Step();
         Assert.Equal("End", Scene);
+    }
 
+    [Fact]
+    public void LevelResetReloadsTheFirstScene()
+    {
+        Load("End");
         var reset = new GameObject("Reset").AddComponent<LevelReset>();
         reset.OnPointerClick(new PointerEventData(null));
         Engine.Step();
