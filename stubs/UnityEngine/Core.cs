@@ -22,11 +22,8 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Copy(original);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            var copy = (T)Engine.Copy(original, c => { c.transform.position = position; c.transform.rotation = rotation; });
-            return copy;
-        }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
+            (T)Engine.Copy(original, c => (c.transform.position, c.transform.rotation) = (position, rotation));
 
         public static Object[] FindObjectsOfType(Type type) =>
             Engine.Live().SelectMany(g => g.components.Prepend<Object>(g)).Where(type.IsInstanceOfType).ToArray();
