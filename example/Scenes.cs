@@ -118,6 +118,7 @@ public static class Scenes
         support.interactButton = "Fire1";
         support.InventoryButton = "Inventory";
         support.animationDuration = 0.2f;
+        support.slotscount = 6;
         support.itemPrefab = slot.transform;
         support.epeee = Child("Sword", cam);
         support.chibreObj = Child("Sword In Hand", cam, false);
