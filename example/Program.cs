@@ -83,12 +83,12 @@ public static class Program
             .OrderBy(g => Vector3.Distance(g.transform.position, player.transform.position)).FirstOrDefault();
         var panels = Enumerable.Range(0, menu.transform.childCount).Select(menu.transform.GetChild).Where(t => t.gameObject.activeSelf).Select(t => t.name);
         return status + string.Format(CultureInfo.InvariantCulture,
-            " name={11} pos={0} hunger={1:F1} health={2:F0} items=[{3}] kills={4} night={5} capybaras={6} phacos={7} nearest={9}{10} ui=[{8}]",
-            player.transform.position, stats.hunger, stats.health,
+            " name={0} pos={1} hunger={2:F1} health={3:F0} items=[{4}] kills={5} night={6} capybaras={7} phacos={8} nearest={9}{10} ui=[{11}]",
+            player.GetComponent<PlayerNetwork>().usernameTxt.text, player.transform.position, stats.hunger, stats.health,
             string.Join(",", player.slots.Where(s => s != null).Select(s => s.item.name)),
             UnityEngine.Object.FindObjectOfType<CustomNetworkManager>().killed,
             UnityEngine.Object.FindObjectOfType<NightDayCycle>().isNight,
             GameObject.FindGameObjectsWithTag("Capybara").Length, GameObject.FindGameObjectsWithTag("Phacco").Length,
-            string.Join(",", panels), near?.tag, near?.transform.position, player.GetComponent<PlayerNetwork>().usernameTxt.text);
+            near?.tag, near?.transform.position, string.Join(",", panels));
     }
 }
