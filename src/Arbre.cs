@@ -52,7 +52,7 @@ public class Arbre : MonoBehaviour
     {
         RaycastHit hit;
         if (Physics.Raycast(playerCam.GetComponent<Camera>().ViewportPointToRay(new Vector3(0.5f, 0.5f, 0f)),
-            out hit, pickRange))
+            out hit, pickRange) && hit.collider.gameObject == gameObject)
         {
             arbre = hit.collider.gameObject;
             

@@ -129,7 +129,7 @@ public class FPCSupport : NetworkBehaviour {
             {
                 // Capacity is checked only for Item-tagged objects; chests and kills add a slot
                 // without this check.
-                if (InventorySlots.childCount == slotscount)
+                if (InventorySlots.childCount >= slotscount)
                 {
                     Debug.Log("Inventory is full");
                 }

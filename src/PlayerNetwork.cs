@@ -23,13 +23,15 @@ public class PlayerNetwork : NetworkBehaviour
             return;
         }
 
+        string[] args = System.Environment.GetCommandLineArgs();
+        string newUsername = args.Length > 1 ? args[1] : "Player";
         if(isServer)
         {
-            usernameTxt.text = System.Environment.GetCommandLineArgs()[1];
-            username = System.Environment.GetCommandLineArgs()[1];
+            usernameTxt.text = newUsername;
+            username = newUsername;
         }
         else
-            SetUsername(System.Environment.GetCommandLineArgs()[1]);
+            SetUsername(newUsername);
     }
 
     [Command]

@@ -41,7 +41,7 @@ public class Stats : MonoBehaviour
     public void TakeDamage(int amount)
     {
         health -= amount;
-        if (health < 0)
+        if (health <= 0)
             deeddd();
     }
 

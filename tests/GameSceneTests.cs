@@ -47,6 +47,17 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
+    public void StartsWithoutANameArgument()
+    {
+        var start = new System.Diagnostics.ProcessStartInfo("dotnet", "Example.dll") { RedirectStandardInput = true, RedirectStandardOutput = true };
+        using var game = System.Diagnostics.Process.Start(start);
+        game.StandardInput.WriteLine("click SecondMenu.StartGame\nwait 0.1\nclick PauseMenu.QuitGame");
+        string output = game.StandardOutput.ReadToEnd();
+        Assert.DoesNotContain("Exception", output);
+        Assert.Contains("name=Player ", output);
+    }
+
+    [Fact]
     public void ClientSendsItsNameWithSetUsername()
     {
         Engine.Reset();
@@ -109,7 +120,7 @@ public class GameSceneTests : GameTest
         Engine.Step();
         Assert.Equal((100f, 100f), (Stats.hunger, Stats.health));
 
-        Stats.TakeDamage(100);
+        Stats.TakeDamage(99);
         Assert.False(Menu.deathScreen.activeSelf);
         Stats.TakeDamage(1);
         Assert.True(Menu.deathScreen.activeSelf);

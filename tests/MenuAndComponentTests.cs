@@ -122,11 +122,14 @@ public class MenuAndComponentTests : GameTest
         arbre.tag = "Arbre";
         arbre.transform.position = new Vector3(0, 0, 2);
         arbre.gameObject.AddComponent<BoxCollider>();
+        var other = Attach<Arbre>("Other", a => (a.arbre, a.boisPrefab) = (a.gameObject, log));
+        other.tag = "Arbre";
+        other.transform.position = new Vector3(5, 0, 2);
         for (int i = 0; i < 4; i++) Press("Fire1");
-        Assert.Equal(1, arbre.vieArbre);
+        Assert.Equal((1, 5), (arbre.vieArbre, other.vieArbre));
         Press("Fire1");
         Engine.Step();
-        Assert.True(arbre == null);
+        Assert.True(arbre == null && other != null);
         var copy = GameObject.Find("Log(Clone)");
         Assert.Equal(new Vector3(0, 4.3f, 2), copy.transform.position);
         Assert.Equal(new Vector3(4, 4, 4), copy.transform.localScale);
