@@ -79,7 +79,9 @@ public static class Program
                 + $" resolutions={string.Join(",", settings.resolutiondropdown.options.Select(o => o.text))} selected={settings.resolutiondropdown.value}";
         }
         var stats = player.GetComponent<Stats>();
-        var near = GameObject.FindGameObjectsWithTag("Capybara").Concat(GameObject.FindGameObjectsWithTag("Phacco"))
+        var capybaras = GameObject.FindGameObjectsWithTag("Capybara");
+        var phacos = GameObject.FindGameObjectsWithTag("Phacco");
+        var near = capybaras.Concat(phacos)
             .OrderBy(g => Vector3.Distance(g.transform.position, player.transform.position)).FirstOrDefault();
         var panels = Enumerable.Range(0, menu.transform.childCount).Select(menu.transform.GetChild).Where(t => t.gameObject.activeSelf).Select(t => t.name);
         return status + string.Format(CultureInfo.InvariantCulture,
@@ -88,7 +90,7 @@ public static class Program
             string.Join(",", player.slots.Where(s => s != null).Select(s => s.item.name)),
             UnityEngine.Object.FindObjectOfType<CustomNetworkManager>().killed,
             UnityEngine.Object.FindObjectOfType<NightDayCycle>().isNight,
-            GameObject.FindGameObjectsWithTag("Capybara").Length, GameObject.FindGameObjectsWithTag("Phacco").Length,
+            capybaras.Length, phacos.Length,
             near?.tag, near?.transform.position, string.Join(",", panels));
     }
 }
