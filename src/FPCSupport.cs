@@ -47,7 +47,7 @@ public class FPCSupport : NetworkBehaviour {
     /// interaction only after 10.5.
     /// </summary>
     public float animationDuration;
-    private bool hasCaca;
+    private bool hasSword;
     public AudioClip hitTree;
     float lastShot;
     PauseMenu menu;
@@ -200,25 +200,25 @@ public class FPCSupport : NetworkBehaviour {
     {
         if (id == 1)
         {
-            hasCaca = true;
+            hasSword = true;
             epeee.SetActive(true);
             chibreObj.SetActive(true);
         }
         Transform slot = Instantiate(itemPrefab, Vector3.zero, Quaternion.identity);
         // worldPositionStays false keeps the prefab's local layout values under the UI parent.
         slot.SetParent(InventorySlots, false);
-        ItemSlots itemsloots = slot.GetComponent<ItemSlots>();
-        itemsloots.item = GameManager.items[id];
-        itemsloots.id = id;
-        itemsloots.UpdateUI();
-        slots.Add(itemsloots);
+        ItemSlots itemSlot = slot.GetComponent<ItemSlots>();
+        itemSlot.item = GameManager.items[id];
+        itemSlot.id = id;
+        itemSlot.UpdateUI();
+        slots.Add(itemSlot);
     }
 
     public void CraftSword()
     {
         // Crafting needs the id-1 flag to be unset, and AddItemById(1) sets that flag, so later
         // calls do nothing.
-        if(hasCaca == false)
+        if(hasSword == false)
         {
             // Counts slots with id 0. For example, ids [0,2,0,0,0] give a count of 4, and the loop
             // then consumes indices 0, 2 and 3 and stops.
