@@ -33,7 +33,7 @@ public class Stats : MonoBehaviour
         else
         {
             if (!ded)
-                deeddd();
+                Die();
         }
         
     }
@@ -42,10 +42,10 @@ public class Stats : MonoBehaviour
     {
         health -= amount;
         if (health <= 0)
-            deeddd();
+            Die();
     }
 
-    private void deeddd()
+    private void Die()
     {
         ded = true;
         GetComponent<Mouvements1>().enabled = false;
