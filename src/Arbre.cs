@@ -8,7 +8,7 @@ public class Arbre : MonoBehaviour
     public GameObject playerCam;
     public int vieArbre = 5;
     
-    private bool t = true;
+    private bool trackWoodSpawn = true;
     private bool buche = true;
 
     private Vector3 apparitionDuBois;
@@ -38,7 +38,7 @@ public class Arbre : MonoBehaviour
             Couper();
         }
 
-        if (t)
+        if (trackWoodSpawn)
         {
             apparitionDuBois = new Vector3(
                 arbre.gameObject.transform.position.x,
