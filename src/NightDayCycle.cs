@@ -24,11 +24,10 @@ public class NightDayCycle : NetworkBehaviour
     {
         _dayCycleInSeconds = (DayCycleInMinutes * 60);
         float totalDegrees = 360;
-        float totalCycleTime = SecondsInDay;
 
         // This reduces to 360 / _dayCycleInSeconds degrees per second. For example, 0.5 minutes
         // gives a 30-second cycle and 12 degrees per second, which is one full turn per cycle.
-        _degreeRotation = ((totalDegrees / totalCycleTime) * SecondsInDay) / _dayCycleInSeconds;
+        _degreeRotation = ((totalDegrees / SecondsInDay) * SecondsInDay) / _dayCycleInSeconds;
         manager = FindObjectOfType<CustomNetworkManager>(); 
     }
 
